@@ -1,6 +1,5 @@
 using brirelio.Next.Log;
 using System;
-using System.Collections;
 using System.Collections.Generic;
 
 namespace Lorlatro.DataAcquisition.WitsMessages
@@ -29,20 +28,18 @@ namespace Lorlatro.DataAcquisition.WitsMessages
         {
             // 0105-3838.5
             // 0716KS81901
-            string name, code;
             foreach (var line in allLines)
             {
-                name = line.Substring(0, 4);
+                var name = line.Substring(0, 4);
                 // Without a config, or when the code has no mapping, the raw four-character code
                 // stays as the key.
-                if (_witsConfig?.GetWitsCode_NameDict().TryGetValue(name, out code) ?? false)
+                if (_witsConfig?.GetWitsCode_NameDict().TryGetValue(name, out var code) ?? false)
                 {//转换特定Wits号为列名
                     name = code;
                 }
-                // Everything after the code is the value and may be empty.
-                string value = line[4..^0];
-                // Indexer assignment, so a repeated code keeps the last value instead of throwing.
-                record.Data[name] = value;
+                // Everything after the code is the value and may be empty. Indexer assignment, so a
+                // repeated code keeps the last value instead of throwing.
+                record.Data[name] = line[4..];
             }
         }
 
