@@ -2,7 +2,6 @@ using brirelio.DataAcquisition;
 using brirelio.Next;
 using System;
 using System.Collections.Generic;
-using System.Linq;
 using System.Text;
 
 namespace Lorlatro.DataAcquisition.WitsMessages
@@ -28,7 +27,7 @@ namespace Lorlatro.DataAcquisition.WitsMessages
         {
             // The caller's dictionary is kept as is, not copied; later changes to it show up in
             // this record.
-            Data = witsValues ;
+            Data = witsValues;
         }
 
         /// <summary>
@@ -57,13 +56,13 @@ namespace Lorlatro.DataAcquisition.WitsMessages
             {
                 // Returns null both when the name is unknown and when it maps to a code absent
                 // from this record.
-                if (LorlatroDataInfoManager.TryGetDataInfoByName(dataName, out var def))
+                if (LorlatroDataInfoManager.TryGetDataInfoByName(dataName, out var dataInfo))
                 {
-                    if (def is null)
+                    if (dataInfo is null)
                     {
                         return null;
                     }
-                    if (TryGetDataValue(def.Code,out var value)) 
+                    if (TryGetDataValue(dataInfo.Code,out var value)) 
                     {
                         return value;
                     }
@@ -75,19 +74,19 @@ namespace Lorlatro.DataAcquisition.WitsMessages
         /// <inheritdoc/>
         public override string GetSendingString()
         {
-            var line = Environment.NewLine;
+            var newLine = Environment.NewLine;
             // Output is framed by "&&" and "!!", with the well-name and time lines written before
             // the data lines.
             var sb = new StringBuilder("&&");
-            sb.Append(LorlatroDataInfoManager.WellName.Code).Append(JTH).Append(line);
+            sb.Append(LorlatroDataInfoManager.WellName.Code).Append(JTH).Append(newLine);
             // Time uses 14 digits, e.g. 2024-01-02 03:04:05 becomes "20240102030405".
-            sb.Append(LorlatroDataInfoManager.Time.Code).Append($"{AcquiredTime:yyyyMMddHHmmss}").Append(line);
+            sb.Append(LorlatroDataInfoManager.Time.Code).Append($"{AcquiredTime:yyyyMMddHHmmss}").Append(newLine);
             foreach (var item in Data)
             {
-                sb.Append(item.Key).Append(item.Value).Append(line);
+                sb.Append(item.Key).Append(item.Value).Append(newLine);
             }
             // Drops the trailing newline so "!!" directly follows the last value.
-            sb.RemoveLast(line);
+            sb.RemoveLast(newLine);
             sb.Append("!!");
             return sb.ToString();
         }
@@ -95,7 +94,7 @@ namespace Lorlatro.DataAcquisition.WitsMessages
         /// <inheritdoc/>
         public override string ToDebugString()
         {
-            return GetSendingString() ;
+            return GetSendingString();
         }
 
         /// <summary>
